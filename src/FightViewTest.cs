@@ -7,6 +7,13 @@ using UnityEngine.UI;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
 
+public class FightViewTestContext : BaseContext
+{
+	public FightViewTestContext() : base(Singleton<UIManager>.Instance.GetUIType("FightViewTest"))
+	{
+	}
+}
+
 public class FightViewTest : BaseView
 {
 	public Slider timeScaleSlider;

@@ -5,6 +5,13 @@ using UnityEngine.UI;
 using ZendaRa;
 using ZendaRa.StrategyGameKit;
 
+public class WinContext : BaseContext
+{
+    public WinContext() : base(Singleton<UIManager>.Instance.GetUIType("WinView"))
+    {
+    }
+}
+
 public class WinView : BaseView
 {
     private Button doubleRewardBtn;
