@@ -39,19 +39,20 @@ public class FightViewTest : BaseView
 	private float a;
 
 	/// <summary>
-	/// Listeners are paired with OnDisable so a hidden panel never reacts; base attack has no
-	/// subscription here, so OnBaseAttack only runs if called directly.
+	/// Listeners are paired with OnDisable so a hidden panel never reacts.
 	/// </summary>
 	private void OnEnable()
 	{
 		Singleton<XJEventManager>.Instance.AddListener(XJEventType.GAME_WIN, OnGameWin);
 		Singleton<XJEventManager>.Instance.AddListener(XJEventType.GAME_FAIL, OnGameFail);
+		Singleton<XJEventManager>.Instance.AddListener(XJEventType.BASE_UNDER_ATTACK, OnBaseAttack);
 	}
 
 	private void OnDisable()
 	{
 		Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.GAME_WIN, OnGameWin);
 		Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.GAME_FAIL, OnGameFail);
+		Singleton<XJEventManager>.Instance.RemoveListener(XJEventType.BASE_UNDER_ATTACK, OnBaseAttack);
 	}
 
 	private void Update()
@@ -61,8 +62,8 @@ public class FightViewTest : BaseView
 	}
 
 	/// <summary>
-	/// Each win, loss or base-attack event starts its own copy, so two events within three seconds
-	/// let the first one's "2" cut the second notification short.
+	/// Each win, loss or base-attack event restarts it, so "2" comes three seconds after the latest
+	/// notification.
 	/// </summary>
 	private IEnumerator WaitDOTween()
 	{
@@ -90,6 +91,12 @@ public class FightViewTest : BaseView
 		this.groundSliders[5].transform.position = CharacterLoader.Instance.skyBornPosition[1];
 		this.groundSliders[6].transform.position = CharacterLoader.Instance.skyBornPosition[2];
 		this.value = 0f;
+		this.timeScaleSlider.onValueChanged.AddListener(v => this.ChangeTimeScale());
+		this.stageIdInputField.onEndEdit.AddListener(text => this.ChangeStageId());
+		this.killPlayerButton.onClick.AddListener(this.KillAllPlayer);
+		this.KILLOpponentButton.onClick.AddListener(this.KillAllOpponent);
+		this.showLine.onClick.AddListener(this.ToggleLine);
+		this.showLog.onClick.AddListener(this.ToggleLog);
 	}
 
 	public override void OnEnter(BaseContext context)
@@ -118,6 +125,7 @@ public class FightViewTest : BaseView
 		{
 			this.dota[i].DORestartById("1");
 		}
+		StopAllCoroutines();
 		StartCoroutine(WaitDOTween());
 		this.notificaitonContent.text = "你赢了";
 	}
@@ -128,6 +136,7 @@ public class FightViewTest : BaseView
 		{
 			this.dota[i].DORestartById("1");
 		}
+		StopAllCoroutines();
 		StartCoroutine(WaitDOTween());
 		this.notificaitonContent.text = "基地正在被攻击";
 	}
@@ -138,6 +147,7 @@ public class FightViewTest : BaseView
 		{
 			this.dota[i].DORestartById("1");
 		}
+		StopAllCoroutines();
 		StartCoroutine(WaitDOTween());
 		this.notificaitonContent.text = "你败了";
 	}

@@ -106,7 +106,15 @@ public class SMAnimationCross : SMPostRenderTransition
 
     protected override bool Process(float elapsedTime)
     {
-        // The transition keeps running while elapsedTime is below duration.
+        // Each effect runs from 0 to 1 over its duration after its start offset on Out, and back
+        // from 1 to 0 on In. The transition keeps running while elapsedTime is below duration.
+        pixelateProgress = Mathf.Clamp01((elapsedTime - pixelateStartOffset) / pixelateDuration);
+        fadeProgress = Mathf.Clamp01((elapsedTime - fadeStartOffset) / fadeDuration);
+        if (state == SMTransitionState.In)
+        {
+            pixelateProgress = 1f - pixelateProgress;
+            fadeProgress = 1f - fadeProgress;
+        }
         return elapsedTime < duration;
     }
 

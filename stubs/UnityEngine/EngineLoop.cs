@@ -32,6 +32,7 @@ namespace UnityEngine
                 foreach (var c in b.routines.ToList())
                     if (b.routines.Contains(c) && !c.Advance(Time.deltaTime)) b.routines.Remove(c);
             DG.Tweening.DOTween.Update();
+            GUI.lastLabel = null;
             foreach (var b in behaviours)
                 if (b.isActiveAndEnabled) b.Send("OnGUI");
             Input.down.Clear();
@@ -133,7 +134,9 @@ namespace UnityEngine
         public static Type FindType(string name)
         {
             if (!types.TryGetValue(name, out var type))
-                types[name] = type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name)
+                types[name] = type = AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a == typeof(Prefab).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(Prefab).Assembly.GetName().Name))
+                    .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name)
                     ?? throw new TypeLoadException("no type " + name);
             return type;
         }

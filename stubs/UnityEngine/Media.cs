@@ -2,6 +2,7 @@
 // state that the game sets and reads; nothing is drawn, and a sound prints the clip it plays.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,6 +26,7 @@ namespace UnityEngine
         public void SetFloat(string property, float value) => floats[property] = value;
         public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
         public bool SetPass(int pass) => true;
+        public override string ToString() => name + " (" + string.Join(", ", floats.Select(f => f.Key + "=" + f.Value.ToString("F2"))) + ")";
     }
 
     public static class GL

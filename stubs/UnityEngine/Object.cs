@@ -50,6 +50,9 @@ namespace UnityEngine
             }
         }
 
+        public static Object FindObjectOfType(Type type) =>
+            GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+
         public static void DontDestroyOnLoad(Object target) =>
             (target as GameObject ?? ((Component)target).gameObject).transform.Root().gameObject.keep = true;
     }
