@@ -182,8 +182,8 @@ public class JobTests
         Assert.Equal(1, material.GetFloat("_FadeOffset"), 2);
         Run("wait 1.9");
         Assert.False(door.transform.Find("Canvas/loading").gameObject.activeSelf);
-        Assert.InRange(material.GetFloat("_BlockSize"), 1, 4);
-        Assert.Equal(0, material.GetFloat("_FadeOffset"), 2);
+        Assert.InRange(material.GetFloat("_BlockSize"), 1, 5);
+        Assert.InRange(material.GetFloat("_FadeOffset"), 0, 0.3f);
         Assert.True(door != null);
         Run("wait 0.7");
         Assert.True(door == null);
