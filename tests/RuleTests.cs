@@ -48,6 +48,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void ExitInEndlessModeAsksFirst()
+    {
+        Start("FightScene");
+        StrategyGameData.Instance.currentGameMode = GameMode.Endless;
+        Run("push PauseContext", "click PauseView/box_2/Button_suggestion");
+        Assert.Equal("Leave endless mode?", Text("CommonTipView/bg/Text"));
+        Assert.True(Shown("CommonTipView/bg/Button_confirm"));
+        Assert.False(Shown("CommonTipView/bg/Button_close") || Shown("CommonTipView/bg/Button_cancel"));
+        Assert.Equal(100000, CharacterLoader.Instance.PlayerTeamList.First(c => c.CharacterData.selfType == CharacterType.Mech).Blood);
+        Run("click CommonTipView/bg/Button_confirm", "wait 3");
+        Assert.False(Shown("CommonTipView"));
+        Assert.Equal("FightScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void AClosedRewardScreenNoLongerPays()
     {
         Start();
