@@ -42,6 +42,7 @@ public class AdsManager : MonoBehaviour
         // The reward event, not the closed event, posts WATCHADS_END, so closing the ad early
         // sends no notification.
         RewardBasedVideo.OnAdRewarded += OnRewardAdsClosed;
+        RewardBasedVideo.OnAdClosed += ReLoad;
         RequestInterstitialAds();
         RequestRewardAds();
         Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
@@ -66,7 +67,7 @@ public class AdsManager : MonoBehaviour
         if (PlayerPrefs.HasKey("NoAds"))
             return;
         // A new interstitial is created for each request, and one is requested again every time
-        // the previous one closes.
+        // the previous one closes and is destroyed.
         interstitial = new InterstitialAd(InterId);
         interstitial.OnAdClosed += OnInterstitialClosed;
         AdRequest request = new AdRequest.Builder().Build();
@@ -92,7 +93,7 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void ShowInterstitialAds()
     {
-        if (interstitial.IsLoaded())
+        if (interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
         }
@@ -124,7 +125,7 @@ public class AdsManager : MonoBehaviour
             RequestRewardAds();
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowRewardResult;
-            if (Advertisement.IsReady())
+            if (Advertisement.IsReady("rewardedVideo"))
             {
                 Advertisement.Show("rewardedVideo", options);
             }
@@ -133,6 +134,7 @@ public class AdsManager : MonoBehaviour
 
     private void OnInterstitialClosed(object sender, EventArgs args)
     {
+        interstitial.Destroy();
         RequestInterstitialAds();
     }
 

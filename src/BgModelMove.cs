@@ -95,7 +95,7 @@ public class BgModelMove : MonoBehaviour
             if (distance < maxScaleDistance)
             {
                 float itemScale = Mathf.Clamp(1.0f - distance / maxScaleDistance, 0, 1);
-                bgModelList[i].transform.localPosition = new Vector3(bgModelList[i].transform.localPosition.x, itemScale, 3.6f);
+                bgModelList[i].transform.localScale = new Vector3(itemScale, itemScale, itemScale);
             }
         }
     }

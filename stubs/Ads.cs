@@ -42,6 +42,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => loaded = !MobileAds.NoFill;
         public bool IsLoaded() => loaded;
+        public void Destroy() => loaded = false;
 
         public void Show()
         {
@@ -89,6 +90,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId) => initialized = true;
         public static bool IsReady() => initialized && Result != null;
+        public static bool IsReady(string placementId) => IsReady();
         public static void Show() => Show("video", null);
 
         public static void Show(string placementId, ShowOptions options)

@@ -15,11 +15,17 @@ public static class Game
 {
     public static void Start(string scene = "HomeScene")
     {
+        Reset();
+        Host.Start(scene);
+    }
+
+    // A fresh engine, managers and English texts, with nothing saved.
+    public static void Reset()
+    {
         EngineLoop.Reset();
         foreach (var type in typeof(UIManager).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>)))
             type.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         LTLocalization.LanguageType = SystemLanguage.English;
-        Host.Start(scene);
     }
 
     public static string Run(params string[] commands) => string.Join("\n", commands.Select(Host.Run));

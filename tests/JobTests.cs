@@ -209,12 +209,14 @@ public class JobTests
         Assert.True(hit.GetComponent<ParticleSystem>().isPlaying);
         Run("wait 1");
         Assert.False(hit.activeSelf);
-        var shield = ParticleManager.Instance.PlayEffect(ParticleType.Shield, Quaternion.identity, Vector3.zero);
+        var shield = ParticleManager.Instance.PlayEffect(ParticleType.Shield, Quaternion.identity, Vector3.zero, null, Direction.Left);
+        Assert.Equal(new Vector3(-1, 1, 1), shield.transform.localScale);
         Run("wait 3");
         Assert.True(shield.activeSelf && shield.GetComponent<ParticlePoolObject>() == null);
         var turn = Quaternion.AngleAxis(90, Vector3.forward);
-        var boom = ParticleManager.Instance.PlayEffect("Particle/Prefab/Boom", turn, Vector3.zero, null, 1, false, 2);
+        var boom = ParticleManager.Instance.PlayEffect("Particle/Prefab/Boom", turn, Vector3.zero, null, -1, false, 2);
         var skeleton = boom.GetComponentsInChildren<SkeletonAnimation>()[0];
+        Assert.Equal(new Vector3(-1, 1, 1), boom.transform.localScale);
         Assert.Equal(turn, boom.transform.rotation);
         Assert.Equal("animation", skeleton.AnimationName);
         Run("wait 1.5");

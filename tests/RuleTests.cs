@@ -166,6 +166,10 @@ public class RuleTests
         string printed = Printed("call AdsManager.ShowInterstitialAds");
         Assert.DoesNotContain("AdMob", printed);
         Assert.Contains("Unity Ads video: Finished", printed);
+        Reset();
+        PlayerPrefs.SetInt("NoAds", 1);
+        Host.Start("HomeScene");
+        Assert.Equal("Unity Ads video: Finished", Printed("call AdsManager.ShowInterstitialAds").Trim());
     }
 
     [Fact]

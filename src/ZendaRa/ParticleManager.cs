@@ -131,6 +131,8 @@ namespace ZendaRa
                     particleObject.GetComponent<ParticlePoolObject>().Play(position, rotation, parent);
                 }
             }
+            if (particleObject != null)
+                particleObject.transform.localScale = new Vector3((int)direction, 1, 1);
             return particleObject;
         }
 
@@ -173,6 +175,7 @@ namespace ZendaRa
                 // The default duration of -1 keeps the particle system's own duration.
                 particleObject.GetComponent<ParticlePoolObject>().Play(position, rotation, parent, duration);
             }
+            particleObject.transform.localScale = new Vector3(direction, 1, 1);
             return particleObject;
         }
     }
@@ -310,8 +313,8 @@ namespace ZendaRa
                     skAni[i].AnimationName = "animation";
                 }
             }
-            // A negative value keeps the current length. A non-negative one is stored and stays in
-            // effect for later plays of this pooled instance.
+            // A negative value keeps the current length. A non-negative one holds for this play only:
+            // End puts the particle system's own duration back.
             if (duration >= 0)
                 this.duration = duration;
             StartCoroutine(End());
@@ -325,6 +328,7 @@ namespace ZendaRa
         {
             // Stop is called on the particle system even when Spine clips were played instead.
             yield return Yielders.GetWaitForSeconds(duration);
+            duration = particle.main.duration;
             particle.Stop();
             if (skAni != null)
             {

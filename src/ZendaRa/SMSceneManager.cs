@@ -30,7 +30,7 @@ namespace ZendaRa
             Instance = this;
         }
 
-        void Ondestroy()
+        void OnDestroy()
         {
             Instance = null;
         }
@@ -77,8 +77,8 @@ namespace ZendaRa
         /// <param name="targetScene">加载场景</param>
         public void LoadScreen(SceneType targetScene)
         {
-            // A missing scene name, scene transition or transition config logs the problem and
-            // returns, leaving CurrentScene and LastScene unchanged.
+            // A missing scene name, scene transition, transition config or prefab path logs the
+            // problem and returns, leaving CurrentScene and LastScene unchanged.
             if (!sceneTypeToNameDic.ContainsKey(targetScene))
             {
                 Debug.Log("场景未添加到gamedata中： " + targetScene);
@@ -100,6 +100,8 @@ namespace ZendaRa
             // The spawned transition is given the scene name, and CurrentScene is updated as soon
             // as it is spawned.
             LoadScreen(screenId, transitionPrefab);
+            if (string.IsNullOrEmpty(transitionPrefab))
+                return;
             // For example, loading B while on A gives LastScene A and CurrentScene B.
             LastScene = CurrentScene;
             CurrentScene = targetScene;
