@@ -100,7 +100,7 @@ public class AcitivityConfirmView : BaseView
 
     private void OnClickButtonReturn()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         ContextManager.Instance.Pop();
     }
 
@@ -131,7 +131,7 @@ public class AcitivityConfirmView : BaseView
 
     private void OnClickButtonConfirm()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         var diamondCount = globalDataDictionary["114"].value;
 
         if (StrategyGameData.Instance.profile.Diamond >= diamondCount)

@@ -68,13 +68,13 @@ public class AcitivityView : BaseView
 
     private void OnClickButtonReturn()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         ContextManager.Instance.Pop();
     }
 
     private void OnClickButtonExchange()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         ContextManager.Instance.Push(new AcitivityConfirmContext());
     }
 }

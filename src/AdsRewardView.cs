@@ -38,12 +38,12 @@ public class AdsRewardView : BaseView
 
         yes.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             AdsManager.Instance.ShowRewardAds("11");
         });
         no.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             ContextManager.Instance.Pop();
         });
     }

@@ -66,7 +66,7 @@ public class BuyCoinView : BaseView
         close = transform.Find("Button_close").GetComponent<Button>();
         close.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             ContextManager.Instance.Pop();
         });
     }

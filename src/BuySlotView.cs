@@ -12,7 +12,7 @@ public class BuySlotView : BaseView
         closeBtn = transform.Find("bg/Button_close").GetComponent<Button>();
         closeBtn.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             ContextManager.Instance.Pop();
         });
     }

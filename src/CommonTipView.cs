@@ -55,7 +55,7 @@ public class CommonTipView : BaseView
 
     private void OnClickButton()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         ContextManager.Instance.Pop();
     }
 }

@@ -45,7 +45,7 @@ public class CongratulationView : BaseView
 
     private void OnClickButtonClose()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         ContextManager.Instance.Pop();
     }
 }

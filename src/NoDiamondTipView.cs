@@ -20,7 +20,7 @@ public class NoDiamondTipView : BaseView
         tipText.text = LTLocalization.GetText("13");
         closeBtn.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             ContextManager.Instance.Pop();
         });
     }

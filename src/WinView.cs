@@ -84,7 +84,7 @@ public class WinView : BaseView
         coinNumberText = transform.Find("WinViewBG/bg/CoinNum").GetComponent<Text>();
         doubleRewardText = transform.Find("WinViewBG/ButtonWatchADs/Text").GetComponent<Text>();
         confirmText = transform.Find("WinViewBG/ButtonQuit/Text").GetComponent<Text>();
-        AudioManager.Instance.PlayTone($"shengli");
+        AudioManager.Instance.PlayTone("shengli");
         var gameLanguge = LTLocalization.LanguageType;
         describeText.text = LTLocalization.GetText("1026");
         confirmText.text = LTLocalization.GetText("1018");
@@ -92,7 +92,7 @@ public class WinView : BaseView
         confirmBtn.onClick.AddListener(OnClickQuit);
         doubleRewardBtn.onClick.AddListener(() =>
         {
-            AudioManager.Instance.PlayTone($"UI_Click");
+            AudioManager.Instance.PlayTone("UI_Click");
             AdsManager.Instance.ShowRewardAds("11");
         });
         currentStageId = StrategyGameData.Instance.currentStageId;
@@ -120,7 +120,7 @@ public class WinView : BaseView
     
     private void GetDoubleReward(object sender, EventArgs arg)
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         coinNumberText.text = "+" + StrategyGameData.Instance.stageDataConfig.stageDataDictionary[currentStageId].goldAward*2;
         StrategyGameData.Instance.profile.Gold += StrategyGameData.Instance.stageDataConfig.stageDataDictionary[currentStageId].goldAward;
         doubleRewardBtn.GetComponent<Button>().enabled = false;
@@ -129,7 +129,7 @@ public class WinView : BaseView
 
     private void OnClickQuit()
     {
-        AudioManager.Instance.PlayTone($"UI_Click");
+        AudioManager.Instance.PlayTone("UI_Click");
         if (AudioManager.Instance.SoundStatus)
         {
             AudioManager.Instance.SoundStatus = false;
