@@ -36,7 +36,7 @@ public class FightViewTest : BaseView
 	public DOTweenAnimation[] dota;
 	public Button showLog;
 	private float value;
-	private float a;
+	private float markerValue;
 
 	/// <summary>
 	/// Listeners are paired with OnDisable so a hidden panel never reacts.
@@ -218,38 +218,32 @@ public class FightViewTest : BaseView
 			for (int i = 0; i < CharacterLoader.Instance.OpponentTeamList.Count; i++)
 			{
 				AI opponentAi = CharacterLoader.Instance.OpponentTeamList[i].ai;
-				if (opponentAi is AI_Mx100)
+				if (opponentAi is AI_Mx100 mx100)
 				{
-					AI_Mx100 mx100 = (AI_Mx100)opponentAi;
 					mx100.debugLog.gameObject.SetActive(false);
 				}
-				if (opponentAi is AI_Mx107)
+				if (opponentAi is AI_Mx107 mx107)
 				{
-					AI_Mx107 mx107 = (AI_Mx107)opponentAi;
 					mx107.debugLog.gameObject.SetActive(false);
 				}
-				if (opponentAi is AI_Mx111)
+				if (opponentAi is AI_Mx111 mx111)
 				{
-					AI_Mx111 mx111 = (AI_Mx111)opponentAi;
 					mx111.debugLog.gameObject.SetActive(false);
 				}
 			}
 			for (int i = 0; i < CharacterLoader.Instance.PlayerTeamList.Count; i++)
 			{
 				AI playerAi = CharacterLoader.Instance.PlayerTeamList[i].ai;
-				if (playerAi is AI_Mx100)
+				if (playerAi is AI_Mx100 mx100)
 				{
-					AI_Mx100 mx100 = (AI_Mx100)playerAi;
 					mx100.debugLog.gameObject.SetActive(false);
 				}
-				if (playerAi is AI_Mx107)
+				if (playerAi is AI_Mx107 mx107)
 				{
-					AI_Mx107 mx107 = (AI_Mx107)playerAi;
 					mx107.debugLog.gameObject.SetActive(false);
 				}
-				if (playerAi is AI_Mx111)
+				if (playerAi is AI_Mx111 mx111)
 				{
-					AI_Mx111 mx111 = (AI_Mx111)playerAi;
 					mx111.debugLog.gameObject.SetActive(false);
 				}
 			}
@@ -260,38 +254,32 @@ public class FightViewTest : BaseView
 			for (int i = 0; i < CharacterLoader.Instance.OpponentTeamList.Count; i++)
 			{
 				AI opponentAi = CharacterLoader.Instance.OpponentTeamList[i].ai;
-				if (opponentAi is AI_Mx100)
+				if (opponentAi is AI_Mx100 mx100)
 				{
-					AI_Mx100 mx100 = (AI_Mx100)opponentAi;
 					mx100.debugLog.gameObject.SetActive(true);
 				}
-				if (opponentAi is AI_Mx107)
+				if (opponentAi is AI_Mx107 mx107)
 				{
-					AI_Mx107 mx107 = (AI_Mx107)opponentAi;
 					mx107.debugLog.gameObject.SetActive(true);
 				}
-				if (opponentAi is AI_Mx111)
+				if (opponentAi is AI_Mx111 mx111)
 				{
-					AI_Mx111 mx111 = (AI_Mx111)opponentAi;
 					mx111.debugLog.gameObject.SetActive(true);
 				}
 			}
 			for (int i = 0; i < CharacterLoader.Instance.PlayerTeamList.Count; i++)
 			{
 				AI playerAi = CharacterLoader.Instance.PlayerTeamList[i].ai;
-				if (playerAi is AI_Mx100)
+				if (playerAi is AI_Mx100 mx100)
 				{
-					AI_Mx100 mx100 = (AI_Mx100)playerAi;
 					mx100.debugLog.gameObject.SetActive(true);
 				}
-				if (playerAi is AI_Mx107)
+				if (playerAi is AI_Mx107 mx107)
 				{
-					AI_Mx107 mx107 = (AI_Mx107)playerAi;
 					mx107.debugLog.gameObject.SetActive(true);
 				}
-				if (playerAi is AI_Mx111)
+				if (playerAi is AI_Mx111 mx111)
 				{
-					AI_Mx111 mx111 = (AI_Mx111)playerAi;
 					mx111.debugLog.gameObject.SetActive(true);
 				}
 			}
@@ -308,8 +296,8 @@ public class FightViewTest : BaseView
 		{
 			// Offsets each marker by 0.1 per index and wraps again, e.g. value 0.95 gives marker 1
 			// a value of 0.05, so the seven markers ripple in a staggered wave.
-			a = value + i * 0.1f - (int)(value + i * 0.1f);
-			groundSliders[i].value = a;
+			markerValue = value + i * 0.1f - (int)(value + i * 0.1f);
+			groundSliders[i].value = markerValue;
 		}
 
 	}
