@@ -171,9 +171,9 @@ public class AdsTypeEventArgs : EventArgs
 {
     public string AdType;
 
-    public AdsTypeEventArgs(string DamageBoxId)
+    public AdsTypeEventArgs(string adType)
     {
-        AdType = DamageBoxId;
+        AdType = adType;
     }
 
     public AdsTypeEventArgs()

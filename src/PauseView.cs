@@ -103,9 +103,9 @@ public class PauseView : BaseView
 			{
 				if (CharacterLoader.Instance.PlayerTeamList[i].CharacterData.selfType == CharacterType.Mech)
 				{
-					Character character1 = CharacterLoader.Instance.PlayerTeamList[i];
-					character1.MaxBlood = 100000f;
-					character1.Blood = 100000f;
+					Character character = CharacterLoader.Instance.PlayerTeamList[i];
+					character.MaxBlood = 100000f;
+					character.Blood = 100000f;
 					break;
 				}
 			}
@@ -127,9 +127,9 @@ public class PauseView : BaseView
 			{
 				if (CharacterLoader.Instance.PlayerTeamList[j].CharacterData.selfType == CharacterType.Mech)
 				{
-					Character character2 = CharacterLoader.Instance.PlayerTeamList[j];
-					character2.MaxBlood = 100000f;
-					character2.Blood = 100000f;
+					Character character = CharacterLoader.Instance.PlayerTeamList[j];
+					character.MaxBlood = 100000f;
+					character.Blood = 100000f;
 					break;
 				}
 			}
@@ -137,9 +137,9 @@ public class PauseView : BaseView
 			{
 				if (CharacterLoader.Instance.OpponentTeamList[k].CharacterData.selfType == CharacterType.Base)
 				{
-					Character character3 = CharacterLoader.Instance.OpponentTeamList[k];
-					character3.MaxBlood = 100000f;
-					character3.Blood = 100000f;
+					Character character = CharacterLoader.Instance.OpponentTeamList[k];
+					character.MaxBlood = 100000f;
+					character.Blood = 100000f;
 					break;
 				}
 			}

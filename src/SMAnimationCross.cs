@@ -64,7 +64,7 @@ public class SMAnimationCross : SMPostRenderTransition
         doorAnimator = transform.Find("Canvas/animation").GetComponent<Animator>();
         // 获取加载UI组件
         lodingObj = transform.Find("Canvas/loading").gameObject;
-        loadTran = transform.Find("Canvas/loading/load").transform;
+        loadTran = transform.Find("Canvas/loading/load");
         loadTran.RotateAround(Vector3.zero, Vector3.forward, 360);
     }
 

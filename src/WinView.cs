@@ -85,7 +85,6 @@ public class WinView : BaseView
         doubleRewardText = transform.Find("WinViewBG/ButtonWatchADs/Text").GetComponent<Text>();
         confirmText = transform.Find("WinViewBG/ButtonQuit/Text").GetComponent<Text>();
         AudioManager.Instance.PlayTone("shengli");
-        var gameLanguge = LTLocalization.LanguageType;
         describeText.text = LTLocalization.GetText("1026");
         confirmText.text = LTLocalization.GetText("1018");
         
@@ -123,7 +122,7 @@ public class WinView : BaseView
         AudioManager.Instance.PlayTone("UI_Click");
         coinNumberText.text = "+" + StrategyGameData.Instance.stageDataConfig.stageDataDictionary[currentStageId].goldAward*2;
         StrategyGameData.Instance.profile.Gold += StrategyGameData.Instance.stageDataConfig.stageDataDictionary[currentStageId].goldAward;
-        doubleRewardBtn.GetComponent<Button>().enabled = false;
+        doubleRewardBtn.enabled = false;
         doubleRewardBtn.GetComponent<Image>().sprite = WiardGameData.Instance.UISpriteArray.mySprites[2];
     }
 
@@ -141,9 +140,9 @@ public class WinView : BaseView
             if (CharacterLoader.Instance.PlayerTeamList[a].CharacterData.selfType ==
                 CharacterType.Guardian)
             {
-                Character data=CharacterLoader.Instance.PlayerTeamList[a];
-                data.MaxBlood=100000;
-                data.Blood=100000;
+                Character character=CharacterLoader.Instance.PlayerTeamList[a];
+                character.MaxBlood=100000;
+                character.Blood=100000;
                 break;
             }
         }
@@ -152,9 +151,9 @@ public class WinView : BaseView
             if (CharacterLoader.Instance.OpponentTeamList[a].CharacterData.selfType ==
                 CharacterType.Base)
             {
-                Character data=CharacterLoader.Instance.OpponentTeamList[a];
-                data.MaxBlood=100000;
-                data.Blood=100000;
+                Character character=CharacterLoader.Instance.OpponentTeamList[a];
+                character.MaxBlood=100000;
+                character.Blood=100000;
                 break;
             }
         }

@@ -17,10 +17,10 @@ namespace ZendaRa
             }
         }
 
-        public static string AsString(this ParticleType state)
+        public static string AsString(this ParticleType particleType)
         {
             // A value that is not a defined member throws KeyNotFoundException.
-            return particleTypesAsStrings[(int)state];
+            return particleTypesAsStrings[(int)particleType];
         }
     }
 }
