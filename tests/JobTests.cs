@@ -8,7 +8,7 @@ using ZendaRa;
 using ZendaRa.StrategyGameKit;
 using static Game;
 
-// One test a job of shared/DESIGN.md section 7, each from the start.
+// One test for each thing the game does, each run from the start.
 public class JobTests
 {
     [Fact]

@@ -8,7 +8,7 @@ using ZendaRa;
 using ZendaRa.StrategyGameKit;
 using static Game;
 
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths that the game's work rests on.
 public class RuleTests
 {
     [Fact]
